@@ -353,7 +353,13 @@ namespace Assets.Scripts.Ads
 
 		void Start()
 		{
-
+			// An ad on screen requests the next of its kind, which waits until the shown one has gone.
+			MoPubManager.OnInterstitialLoadedEvent += adUnitId => interstitialLoadedAndNotShown = true;
+			MoPubManager.OnInterstitialShownEvent += adUnitId => loadAvailableInterstitials(0);
+			MoPubManager.OnInterstitialDismissedEvent += adUnitId => showingInterstitial = false;
+			MoPubManager.OnRewardedVideoLoadedEvent += adUnitId => rewardedLoadedAndNotShown = true;
+			MoPubManager.OnRewardedVideoShownEvent += adUnitId => loadAvailableRewardedVideos();
+			MoPubManager.OnRewardedVideoClosedEvent += adUnitId => showingRewarded = false;
 		}
 	}
 }
