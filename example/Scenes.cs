@@ -69,9 +69,8 @@ public static class BuildList
         var play = popup.AddComponent<PlayPopup>();
         play.enabledColor = new Color(1, 0.8f, 0);
         play.disabledColor = new Color(0.5f, 0.5f, 0.5f);
-        play.leftStarImage = Make<Image>("LeftStar", popup);
-        play.middleStarImage = Make<Image>("MiddleStar", popup);
-        play.rightStarImage = Make<Image>("RightStar", popup);
+        Image[] stars = { Make<Image>("LeftStar", popup), Make<Image>("MiddleStar", popup), Make<Image>("RightStar", popup) };
+        (play.leftStarImage, play.middleStarImage, play.rightStarImage) = (stars[0], stars[1], stars[2]);
         play.levelText = Make<Text>("LevelText", popup);
         play.yourBestTimeText = Make<Text>("YourBestTime", popup);
         play.topTimeText = Make<Text>("TopTime", popup);
@@ -79,17 +78,11 @@ public static class BuildList
         var locked = Inactive(Make("LockedPopup"));
         locked.AddComponent<Animator>().Play("Open");
         locked.AddComponent<Popup>();
-        int[][] times = { new[] { 75, 42, 90 }, new[] { 0, 38, 1 }, new[] { 0, 0, 0 } };
-        for (int i = 0; i < times.Length; i++)
+        foreach (var (number, yourTime, topTime, avgTime) in new[] { (1, 75, 42, 90), (2, 0, 38, 1), (3, 0, 0, 0) })
         {
-            var level = Make<PlayPopupOpener>("Level" + (i + 1), canvas);
-            level.levelNumber = i + 1;
-            level.yourTime = times[i][0];
-            level.topTime = times[i][1];
-            level.avgTime = times[i][2];
-            level.locked = i == 2;
-            level.popupPrefab = popup;
-            level.lockedPrefab = locked;
+            var level = Make<PlayPopupOpener>("Level" + number, canvas);
+            (level.levelNumber, level.yourTime, level.topTime, level.avgTime, level.locked) = (number, yourTime, topTime, avgTime, number == 3);
+            (level.popupPrefab, level.lockedPrefab) = (popup, locked);
         }
         var mode = Make("GameMode", canvas);
         var swapper = mode.AddComponent<SpriteSwapper>();

@@ -4,17 +4,14 @@ public class GoalKeeperHorizontalFly : MonoBehaviour
 {
     public static GoalKeeperHorizontalFly share;
 
-    private Vector3 _startPosition;
-
     void Awake()
     {
         share = this;
-        _startPosition = transform.position;
     }
 
-    // Ends a dive: the keeper is back where it stood at the start.
+    // Ends a dive: the keeper on this object stands where it stood at the start.
     public void reset()
     {
-        transform.position = _startPosition;
+        GetComponent<GoalKeeper>().reset();
     }
 }

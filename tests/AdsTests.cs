@@ -30,17 +30,11 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void WithoutAPartnerFileTheDialogListsTheFixedPartners()
+    public void PreloadSetsUpTheSdkWithTheUnitsOfAllNetworksAndWithoutAPartnerFileListsTheFixedPartners()
     {
         Host.Open("_preload");
         Frames(1);
         Assert.Equal(FixedPartners, TextOf("PartnerList"));
-    }
-
-    [Fact]
-    public void AwakeInitialisesTheSdkWithTheUnitsOfAllNetworks()
-    {
-        Host.Open("_preload");
         Assert.Equal(1, Logged("InitializeSdk(ADMOB_BANNER_AD_UNIT_ID)"));
         Assert.Equal(1, Logged("LoadBannerPluginsForAdUnits([ADMOB_BANNER_AD_UNIT_ID, FACEBOOK_BANNER_PLACEMENT_ID, MOPUB_BANNER_AD_UNIT_ID])"));
         Assert.Equal(1, Logged("LoadInterstitialPluginsForAdUnits([ADMOB_INTERSTITIAL_AD_UNIT_ID, FACEBOOK_INTERSTITIAL_PLACEMENT_ID, " + Interstitial + "])"));

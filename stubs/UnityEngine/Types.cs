@@ -60,7 +60,7 @@ public static class Debug
     public static void LogException(Exception exception) => Console.WriteLine(exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace);
 }
 
-public enum KeyCode { Escape, Return, Space }
+public enum KeyCode { Escape }
 
 public static class Input
 {
