@@ -58,7 +58,7 @@ public class AdsTests : GameTest
         Assert.True(ads.interstitialLoadedAndNotShown);
         ads.showLoadedInterstitials(0);
         Assert.Equal(0, Logged("ShowInterstitialAd("));
-        PCGameManager.Instance.TimeBetweenInterstitials = -1;
+        PCGameManager.Instance.TimeBetweenInterstitials = 0;
         ads.showLoadedInterstitials(0);
         Frames(1);
         Assert.Equal(1, Logged("ShowInterstitialAd(" + Interstitial + ")"));

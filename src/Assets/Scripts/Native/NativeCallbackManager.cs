@@ -12,7 +12,7 @@ namespace Assets.Scripts.Native
     {
         private static NativeCallbackManager instance;
         private static int lastCallId;
-        private static readonly Dictionary<string, Action<object>> callbacks = new Dictionary<string, Action<object>>();
+        private readonly Dictionary<string, Action<object>> callbacks = new Dictionary<string, Action<object>>();
 
         public static NativeCallbackManager Instance
         {
@@ -31,10 +31,8 @@ namespace Assets.Scripts.Native
 
         public static string RegisterCallbackFunction(Action<object> callback)
         {
-            // The receiver must be there when the answer arrives.
-            var receiver = Instance;
             string callId = (++lastCallId).ToString();
-            callbacks[callId] = callback;
+            Instance.callbacks[callId] = callback;
             return callId;
         }
 
