@@ -64,7 +64,7 @@ public static class EngineLoop
         RunCoroutines(c => c.frame < frameCount && (c.routine.Current == null || c.routine.Current is WaitForSeconds && time >= c.until - 1e-9));
         RunCoroutines(c => c.routine.Current is WaitForEndOfFrame);
         messages.ForEach(message => message());
-        destroyQueue.ForEach(DestroyNow);
+        destroyQueue.ToList().ForEach(DestroyNow);
         destroyQueue.Clear();
         if (pendingScene != null)
         {
