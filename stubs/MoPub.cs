@@ -1,6 +1,6 @@
 // Stand-in for the MoPub ads SDK (an ad service, not rebuilt here): it prints each call, keeps which
-// ad units are loaded and raises the events that the game subscribes to on the next frame, as the
-// native side's messages arrive.
+// ad units have their plugins and which are loaded, and raises the events that the game subscribes to
+// on the next frame, as the native side's messages arrive.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,13 +27,19 @@ public static class MoPubManager
 
 public static class MoPubAndroid
 {
-    static readonly HashSet<string> loaded = new();
+    static readonly HashSet<string> loaded = new(), interstitialPlugins = new(), rewardedPlugins = new();
 
     static void Print(string call, params object[] args) =>
         Debug.Log("MoPub: " + call + "(" + string.Join(", ", args.Select(a => a is string[] list ? "[" + string.Join(", ", list) + "]" : a)) + ")");
 
+    // A unit whose plugin was not loaded is reported and loads no ad.
     static void Load(string adUnitId, bool rewarded)
     {
+        if (!(rewarded ? rewardedPlugins : interstitialPlugins).Contains(adUnitId))
+        {
+            Debug.LogError("MoPub: ad unit " + adUnitId + " not found, its plugin was not loaded");
+            return;
+        }
         loaded.Add(adUnitId);
         EngineLoop.Post(() => (rewarded ? MoPubManager.OnRewardedVideoLoadedEvent : MoPubManager.OnInterstitialLoadedEvent)?.Invoke(adUnitId));
     }
@@ -42,10 +48,20 @@ public static class MoPubAndroid
     {
         Print("InitializeSdk", configuration.AdUnitId);
         loaded.Clear();
+        interstitialPlugins.Clear();
+        rewardedPlugins.Clear();
     }
 
     public static void LoadBannerPluginsForAdUnits(string[] adUnitIds) => Print("LoadBannerPluginsForAdUnits", [adUnitIds]);
-    public static void LoadInterstitialPluginsForAdUnits(string[] adUnitIds) => Print("LoadInterstitialPluginsForAdUnits", [adUnitIds]);
+    public static void LoadInterstitialPluginsForAdUnits(string[] adUnitIds) => LoadPlugins("LoadInterstitialPluginsForAdUnits", adUnitIds, interstitialPlugins);
+    public static void LoadRewardedVideoPluginsForAdUnits(string[] adUnitIds) => LoadPlugins("LoadRewardedVideoPluginsForAdUnits", adUnitIds, rewardedPlugins);
+
+    static void LoadPlugins(string call, string[] adUnitIds, HashSet<string> plugins)
+    {
+        Print(call, [adUnitIds]);
+        plugins.UnionWith(adUnitIds);
+    }
+
     public static void CreateBanner(string adUnitId, MoPubBase.AdPosition position) => Print("CreateBanner", adUnitId, position);
     public static void ShowBanner(string adUnitId, bool shouldShow) => Print("ShowBanner", adUnitId, shouldShow);
     public static void RefreshBanner(string adUnitId, string keywords, string userDataKeywords) => Print("RefreshBanner", adUnitId, keywords, userDataKeywords);

@@ -1,4 +1,6 @@
 using Assets.Scripts.Ads;
+using Assets.Scripts.Amazon;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,6 +9,7 @@ public class AdsTests : GameTest
     const string FixedPartners = "Partners: Google Adwords, Google Admob, Google Analytics, Google Firebase, Facebook, Kochava, "
         + "AppLovin, AdColony, MoPub, Amazon Ads, Mixpanel, Game Analytics, Unity, Tapjoy";
     const string Interstitial = "MOPUB_INTERSTITIAL_AD_UNIT_ID";
+    const string AmazonConfig = "{\"amazon_mmb_enabled\": true, \"amazon_app_key\": \"app-1\", \"amazon_banner_uuid\": \"slot-b\", \"amazon_interstitial_uuid\": \"slot-i\"}";
 
     [Fact]
     public void ContinueRecordsConsentStartsTheAdsAndLaterRunsSkipTheDialog()
@@ -38,6 +41,7 @@ public class AdsTests : GameTest
         Assert.Equal(1, Logged("InitializeSdk(ADMOB_BANNER_AD_UNIT_ID)"));
         Assert.Equal(1, Logged("LoadBannerPluginsForAdUnits([ADMOB_BANNER_AD_UNIT_ID, FACEBOOK_BANNER_PLACEMENT_ID, MOPUB_BANNER_AD_UNIT_ID])"));
         Assert.Equal(1, Logged("LoadInterstitialPluginsForAdUnits([ADMOB_INTERSTITIAL_AD_UNIT_ID, FACEBOOK_INTERSTITIAL_PLACEMENT_ID, " + Interstitial + "])"));
+        Assert.Equal(1, Logged("LoadRewardedVideoPluginsForAdUnits([MOPUB_REWARDED_AD_UNIT_ID])"));
     }
 
     [Fact]
@@ -89,8 +93,7 @@ public class AdsTests : GameTest
     [Fact]
     public void EnabledAmazonKeywordsReachTheBannerAndTheInterstitial()
     {
-        System.Environment.SetEnvironmentVariable("REMOTE_CONFIG", Write("config.json",
-            "{\"amazon_mmb_enabled\": true, \"amazon_app_key\": \"app-1\", \"amazon_banner_uuid\": \"slot-b\", \"amazon_interstitial_uuid\": \"slot-i\"}"));
+        System.Environment.SetEnvironmentVariable("REMOTE_CONFIG", Write("config.json", AmazonConfig));
         StartGame();
         Assert.Equal(1, Logged("RequestInterstitialAd(" + Interstitial + ", amzn_slot:slot-i,amzn_size:interstitial, )"));
         bool completed = false;
@@ -99,6 +102,31 @@ public class AdsTests : GameTest
         Assert.True(completed);
         Assert.Equal(1, Logged("RefreshBanner(MOPUB_BANNER_AD_UNIT_ID, amzn_slot:slot-b,amzn_size:320x50, amzn_slot:slot-b,amzn_size:320x50)"));
     }
+
+    [Fact]
+    public void WhenTheKeywordsPluginFailedToLoadTheBannerAndTheInterstitialGoOutWithEmptyKeywords()
+    {
+        System.Environment.SetEnvironmentVariable("REMOTE_CONFIG", Write("config.json", AmazonConfig));
+        // As after an Initialize whose plugin class did not load; the next test initializes again.
+        SetAmazon("_hasInitializedMobileMatchBuy", true);
+        SetAmazon("_androidAmazonMMBManagerPlugin", null);
+        try
+        {
+            StartGame();
+            Assert.Equal(1, Logged("RequestInterstitialAd(" + Interstitial + ", , )"));
+            bool completed = false;
+            GameAdManager.Instance.refreshBannerAndLoadAd(() => completed = true);
+            Assert.True(completed);
+            Assert.Equal(1, Logged("RefreshBanner(MOPUB_BANNER_AD_UNIT_ID, , )"));
+        }
+        finally
+        {
+            SetAmazon("_hasInitializedMobileMatchBuy", false);
+        }
+    }
+
+    static void SetAmazon(string field, object value) =>
+        typeof(AmazonMMBManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 
     [Theory]
     [InlineData("{\"amazon_mmb_enabled\": false, \"amazon_app_key\": \"app-1\"}", "")]

@@ -296,8 +296,8 @@ namespace Assets.Scripts.Ads
 						});
 					}
 
-					// The callback then fires later from the native side instead of falling
-					// through to the empty default.
+					// The callback then fires later from the native side, or at once with empty
+					// keywords when the plugin call fails, instead of falling through to the empty default.
 					return;
 				}
 			}
@@ -320,10 +320,11 @@ namespace Assets.Scripts.Ads
 
 			// otherwise, if we do, kill this thing
 			else if (instance != this)
+			{
 				Destroy(gameObject);
+				return;
+			}
 
-			// This runs even when the object was just queued for destruction above, and the setup
-			// below also runs for that duplicate.
 			DontDestroyOnLoad(gameObject);
 			Debug.Log("MoPub: starting GameAdManager");
 
@@ -349,6 +350,7 @@ namespace Assets.Scripts.Ads
 			MoPubAndroid.InitializeSdk(config);
 			MoPubAndroid.LoadBannerPluginsForAdUnits(banners);
 			MoPubAndroid.LoadInterstitialPluginsForAdUnits(interstitials);
+			MoPubAndroid.LoadRewardedVideoPluginsForAdUnits(rewardeds);
 		}
 
 		void Start()

@@ -60,7 +60,7 @@ namespace Assets.Scripts.Amazon
 
         /// <summary>
         /// Must be called after Initialize; otherwise the plugin class is still null and the call
-        /// only logs an error.
+        /// logs an error and answers with empty keywords.
         /// </summary>
         public static void FetchBannerKeywords(string slotUUID, Action<object> callback)
         {
@@ -73,6 +73,7 @@ namespace Assets.Scripts.Amazon
             catch (Exception e)
             {
                 Debug.LogError("Failed to fetch banner amazon keywords, reason: " + e.Message);
+                callback(string.Empty);
             }
         }
 
@@ -87,6 +88,7 @@ namespace Assets.Scripts.Amazon
             catch (Exception e)
             {
                 Debug.LogError("Failed to fetch interstitial amazon keywords, reason: " + e.Message);
+                callback(string.Empty);
             }
         }
     }
