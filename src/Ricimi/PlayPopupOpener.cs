@@ -18,7 +18,7 @@ namespace Ricimi
         {
             if(!this.locked)
             {
-                GameObject popup = Instantiate(popupPrefab) as GameObject;
+                GameObject popup = Instantiate(popupPrefab);
                 popup.SetActive(true);
                 // With worldPositionStays false, SetParent keeps this local scale of one, so the
                 // popup takes the canvas scale.
@@ -34,7 +34,7 @@ namespace Ricimi
             }
             else
             {
-                GameObject popup = Instantiate(lockedPrefab) as GameObject;
+                GameObject popup = Instantiate(lockedPrefab);
                 popup.SetActive(true);
                 popup.transform.localScale = Vector3.one;
 

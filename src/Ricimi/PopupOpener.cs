@@ -17,7 +17,7 @@ namespace Ricimi
 
         public virtual void OpenPopup()
         {
-            GameObject popup = Instantiate(popupPrefab) as GameObject;
+            GameObject popup = Instantiate(popupPrefab);
             popup.SetActive(true);
             popup.transform.localScale = Vector3.one;
             popup.transform.SetParent(m_canvas.transform, false);
