@@ -24,8 +24,8 @@ namespace Assets.Scripts
 		{
 			// Each click clones this object, and the clone carries this script, so clones can be
 			// clicked too.
-			var test = Instantiate(this);
-			test.transform.position = transform.position;
+			var copy = Instantiate(this);
+			copy.transform.position = transform.position;
 		}
 	}
 }
