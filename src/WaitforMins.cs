@@ -52,8 +52,7 @@ public class WaitforMins : MonoBehaviour
 
         // The stored value must be a DateTime.ToBinary number as a string. It is re-read every
         // frame.
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
-        DateTime oldDate = DateTime.FromBinary(temp);
+        DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sysString")));
 
 
         TimeSpan difference = currentDate.Subtract(oldDate);
