@@ -297,7 +297,8 @@ namespace Assets.Scripts.Ads
 					}
 
 					// The callback then fires later from the native side, or at once with empty
-					// keywords when the plugin call fails, instead of falling through to the empty default.
+					// keywords when the plugin call fails, instead of falling through to the empty
+					// default.
 					return;
 				}
 			}
